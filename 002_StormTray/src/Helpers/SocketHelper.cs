@@ -1,0 +1,103 @@
+using Quobject.SocketIoClientDotNet.Client;
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+
+namespace Storm.Tray.Helpers
+{
+    /// <summary>
+    /// Extension methods that join topic rooms on a socket and remember every room joined during
+    /// this process.
+    /// </summary>
+    public static class SocketHelper
+    {
+        /// <summary>
+        /// Room ids already joined; used to choose a rejoin over a fresh join and a second handler.
+        /// </summary>
+        private static readonly ConcurrentBag<string> Rooms = new ConcurrentBag<string>();
+        public static void JoinRoom(this Socket socket, string roomId)
+        {
+            if (!string.IsNullOrEmpty(roomId))
+            {
+                try
+                {
+                    socket.Emit(RoomEvent.roomJoin.ToString(), roomId);
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogException(ex, true);
+                }
+
+                // A room is recorded even when the emit throws, so a later listen on it only
+                // re-emits a rejoin.
+                if (Rooms?.ToList()?.Any(x => x == roomId) == false)
+                {
+                    Rooms.Add(roomId.ToString());
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sends only the rejoin event; it adds no room and no handler.
+        /// </summary>
+        public static void ReJoinRoom(this Socket socket, string roomId)
+        {
+            if (!string.IsNullOrEmpty(roomId))
+            {
+                try
+                {
+                    socket.Emit(RoomEvent.reJoinRoom.ToString(), roomId);
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogException(ex, true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Always joins and adds a handler, so calling it twice for one topic runs fn twice per
+        /// update.
+        /// </summary>
+        public static void ListenTopic(this Socket socket, string topic, Action<object> fn)
+        {
+            JoinRoom(socket, topic);
+            // Updates for a topic arrive on the event named "roomUpdated:" followed by the topic.
+            socket.On($"{RoomEvent.roomUpdated}:{topic}", (json) =>
+            {
+                fn(json);
+            });
+        }
+
+        public static void ListenTopic<T>(this Socket socket, string topic, Action<T> fn)
+        {
+            // A topic seen before only gets a rejoin, so the handler added the first time stays
+            // the only one.
+            if (ExistsTopic(topic))
+            {
+                ReJoinRoom(socket, topic);
+                return;
+            }
+            JoinRoom(socket, topic);
+            socket.On($"{RoomEvent.roomUpdated}:{topic}", (json) =>
+            {
+                try
+                {
+                    // Parse failures are logged and swallowed, so one bad payload does not stop
+                    // later updates.
+                    var data = JsonHelper.Deserialize<T>(json.ToString());
+                    fn(data);
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogException(ex, true);
+                }
+            });
+        }
+
+        public static bool ExistsTopic(string topic)
+        {
+            return Rooms.Contains(topic);
+        }
+    }
+}

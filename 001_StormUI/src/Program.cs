@@ -14,6 +14,7 @@ using Storm.Domain.Models;
 using Storm.Domain.OutfaceModels;
 using Storm.OnlineRegister.Domain;
 using Storm.Report.Helpers;
+using Storm.Tray.Helpers;
 using Storm.Security.Interfaces;
 using Storm.Security.Logics;
 using Storm.UI.Interfaces;
@@ -447,7 +448,7 @@ namespace Storm.UI
             // WebSocket before polling.
             options.Upgrade = false;
             options.Reconnection = true;
-            options.Transports = Quobject.Collections.Immutable.ImmutableList.Create(WebSocket.NAME, Polling.NAME);
+            options.Transports = System.Collections.Immutable.ImmutableList.Create(WebSocket.NAME, Polling.NAME);
             var webSocketURL = LocalVariable.SocketIoUrl;
 
             var socket = Quobject.SocketIoClientDotNet.Client.IO.Socket(webSocketURL, options);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -6,7 +7,7 @@ namespace Storm.Component.Helpers
 {
     public static class ControlHelper
     {
-        private static readonly ToolTip Message = new ToolTip { IsBalloon = true, ToolTipIcon = ToolTipIcon.Warning };
+        private static readonly Dictionary<Control, ToolTip> Messages = new Dictionary<Control, ToolTip>();
 
         /// <summary>While the control or one of the others has focus, the keyboard types English, where such a layout is installed.</summary>
         public static void RegisterEnglishInputWith(this Control control, Control[] others)
@@ -32,7 +33,10 @@ namespace Storm.Component.Helpers
                 ShowMessage(control, string.Format(ResourceHelper.GetString("MsgRequired_"), caption), alignment);
                 return false;
             }
-            Message.Hide(control);
+            if (Messages.TryGetValue(control, out var message))
+            {
+                message.Hide(control);
+            }
             return true;
         }
 
@@ -49,8 +53,12 @@ namespace Storm.Component.Helpers
                          : alignment == TabAlignment.Top ? new Point(0, -size.Height - 16)
                          : alignment == TabAlignment.Bottom ? new Point(0, control.Height)
                          : new Point(control.Width, 0);
-            control.Focus();
-            Message.Show(text, control, location, 3000);
+            if (!Messages.TryGetValue(control, out var message))
+            {
+                Messages[control] = message = new ToolTip();
+                control.Disposed += (sender, e) => Messages.Remove(control);
+            }
+            message.Show(text, control, location, 3000);
         }
     }
 }

@@ -5,6 +5,8 @@ using Storm.Domain.Helpers;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Windows.Forms;
+using Storm.UI.Interfaces;
 using Xunit;
 
 namespace Storm.UI.Tests
@@ -21,6 +23,19 @@ namespace Storm.UI.Tests
 
             Assert.Equal("1.0.0.0", version.AppVersion);
             Assert.EndsWith(".zip", version.Url);
+        }
+
+        [Fact]
+        public void SplashScreen_ClosesWithOkAgainstAServerOfItsVersion()
+        {
+            LocalVariable.ServerEncryptUrl = Crypto.Encrypt(Ui.StubUrl, Crypto.Pwd);
+            LocalVariable.GetLinksToServer();
+            ShareAPI.Instance.AppVersion = new System.Version("1.0.0.0");
+            var result = DialogResult.None;
+
+            Ui.Run(() => result = new SplashScreenDialog().ShowDialog());
+
+            Assert.Equal(DialogResult.OK, result);
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace Storm.UI.Tests
 {
     public class SignInTests
     {
-        private static void SignIn(Form form, string userName, string password)
+        internal static void SignIn(Form form, string userName, string password)
         {
             Ui.Find<TextBox>(form, "txtUserName").Text = userName;
             Ui.Find<TextBox>(form, "txtPassword").Text = password;

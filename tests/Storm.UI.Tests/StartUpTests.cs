@@ -37,7 +37,8 @@ namespace Storm.UI.Tests
             settings.Save();
 
             Ui.Run(() => Ui.Call(typeof(Program), "Main"),
-                   (Ui.Is<LoginDialog>(), form => form.Close()));
+                   (Ui.Is<LoginDialog>(), form => SignInTests.SignIn(form, "admin", "admin123")),
+                   (Ui.Is<MainForm>(), form => form.Close()));
 
             settings.Reload();
             Assert.Equal("Local", settings.USER_SERVER_LINK);

@@ -1,6 +1,7 @@
 using Storm.Base.Helpers;
 using Storm.Domain.Helpers;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -17,28 +18,40 @@ namespace Storm.UI.Tests
     {
         public static readonly string StubUrl = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("STUB_PORT") ?? "5080");
 
-        /// <summary>Runs body on a UI thread of its own; each step acts, on the window's own thread, on the first
-        /// visible window it matches, once the step before is done or has opened a window. Fails when a step is
-        /// left after 30 seconds, closing what is open.</summary>
+        /// <summary>The one thread that all windows of the tests run on, as in the program.</summary>
+        private static readonly BlockingCollection<Action> Bodies = new BlockingCollection<Action>();
+
+        static Ui()
+        {
+            var thread = new Thread(() => { foreach (var body in Bodies.GetConsumingEnumerable()) body(); }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
+        /// <summary>Runs body on the UI thread; each step acts, on the window's own thread, on the first visible
+        /// window it matches, once the step before is done or has opened a window. Fails when a step is left
+        /// after 30 seconds, closing what is open.</summary>
         public static void Run(Action body, params (Func<Form, bool> match, Action<Form> act)[] steps)
         {
             Exception error = null;
-            var thread = new Thread(() =>
+            var ended = new ManualResetEventSlim();
+            Bodies.Add(() =>
             {
                 try
                 {
+                    // As at the program's start: no window has installed its context yet.
+                    SynchronizationContext.SetSynchronizationContext(null);
                     body();
                 }
                 catch (Exception ex)
                 {
                     error = ex;
                 }
+                ended.Set();
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
             var deadline = DateTime.Now.AddSeconds(30);
             var left = new Queue<(Func<Form, bool> match, Action<Form> act)>(steps);
-            while (left.Count > 0 && thread.IsAlive && DateTime.Now < deadline)
+            while (left.Count > 0 && !ended.IsSet && DateTime.Now < deadline)
             {
                 Thread.Sleep(300);
                 var form = Visible().LastOrDefault(left.Peek().match);
@@ -63,11 +76,11 @@ namespace Storm.UI.Tests
                     }
                 }
             }
-            if (!thread.Join(deadline > DateTime.Now ? deadline - DateTime.Now : TimeSpan.Zero))
+            if (!ended.Wait(deadline > DateTime.Now ? deadline - DateTime.Now : TimeSpan.Zero))
             {
                 error = error ?? new TimeoutException($"{left.Count} step(s) left; open: {string.Join(", ", Visible().Select(x => x.GetType().Name))}");
                 Visible().ForEach(x => x.BeginInvoke((Action)x.Close));
-                thread.Join(5000);
+                ended.Wait(5000);
             }
             if (error != null)
             {

@@ -45,7 +45,8 @@ namespace Storm.UI.Tests
             var start = new ProcessStartInfo("node", $"\"{stub}\"") { UseShellExecute = false, RedirectStandardOutput = true };
             start.EnvironmentVariables["STUB_PORT"] = "5091";
             start.EnvironmentVariables["STUB_VERSION"] = "1.1.0.0";
-            using (var server = Process.Start(start))
+            var server = Process.Start(start);
+            try
             {
                 server.StandardOutput.ReadLine();
                 LocalVariable.ServerEncryptUrl = Crypto.Encrypt("http://127.0.0.1:5091", Crypto.Pwd);
@@ -56,8 +57,11 @@ namespace Storm.UI.Tests
                 Ui.Run(() => valid = Ui.Call(typeof(Program), "ValideVersion"),
                        (Ui.MessageBox("v1.1.0.0"), form => Ui.Click(form, "No")));
 
-                server.Kill();
                 Assert.Equal(false, valid);
+            }
+            finally
+            {
+                server.Kill();
             }
         }
     }

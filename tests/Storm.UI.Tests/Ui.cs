@@ -23,7 +23,15 @@ namespace Storm.UI.Tests
 
         static Ui()
         {
-            var thread = new Thread(() => { foreach (var body in Bodies.GetConsumingEnumerable()) body(); }) { IsBackground = true };
+            var thread = new Thread(() =>
+            {
+                // Mono posts the awaits of every window to the thread that made the first such context: this one.
+                new WindowsFormsSynchronizationContext().Dispose();
+                foreach (var body in Bodies.GetConsumingEnumerable())
+                {
+                    body();
+                }
+            }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
         }

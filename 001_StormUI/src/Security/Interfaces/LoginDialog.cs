@@ -10,7 +10,7 @@ using System.Windows.Forms;
 namespace Storm.Security.Interfaces
 {
     /// <summary>Signs in at the server and loads what the signed-in user works with.</summary>
-    public class LoginDialog : ExDialog, IDialog
+    public class LoginDialog : ExDialog
     {
         public static Action<Form> ShowSettingFn { get; set; }
 
@@ -28,10 +28,6 @@ namespace Storm.Security.Interfaces
             Text = "ចូលប្រើប្រាស់";
             InitEvent();
             Read();
-        }
-
-        public void Bind()
-        {
         }
 
         public void InitEvent()
@@ -81,14 +77,6 @@ namespace Storm.Security.Interfaces
             {
                 btnOK.Executing = false;
             }
-        }
-
-        public void ViewChangeLog()
-        {
-        }
-
-        public void Write()
-        {
         }
 
         private void BtnOK_Click(object sender, EventArgs e)

@@ -10,7 +10,7 @@ namespace Storm.UI.Interfaces
         public MainForm()
         {
             var share = ShareAPI.Instance;
-            Text = $"Brideria Billing System v{share.AppVersion}";
+            Text = $"Storm.UI v{share.AppVersion}";
             ClientSize = new Size(640, 400);
             StartPosition = FormStartPosition.CenterScreen;
             Controls.Add(new Label

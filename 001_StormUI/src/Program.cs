@@ -94,7 +94,7 @@ namespace Storm.UI
                     // and saved, and the name becomes the selected link.
                     LinkAppSetting linkAppSetting = JsonConvert.DeserializeObject<LinkAppSetting>(Crypto.Decrypt(LocalVariable.DefaultLink, Crypto.Pwd));
                     var encryptUrl = Crypto.Encrypt(linkAppSetting.Url, Crypto.Pwd);
-                    Settings.Default.SERVER_LINK_USER.ServerLinkSettings["ServerLink"] = new ServerLinkSetting { Name = linkAppSetting.Name, ConnectionEncrypt = encryptUrl };
+                    Settings.Default.SERVER_LINK_USER.ServerLinkSettings[linkAppSetting.Name] = new ServerLinkSetting { Name = linkAppSetting.Name, ConnectionEncrypt = encryptUrl };
                     Settings.Default.USER_SERVER_LINK = linkAppSetting.Name;
                     Settings.Default.Save();
 

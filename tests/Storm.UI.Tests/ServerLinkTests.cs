@@ -18,6 +18,9 @@ namespace Storm.UI.Tests
         public void SetupDialog_PastedConfigIsSavedEncrypted()
         {
             Ui.UseLink("Local");
+            // A link named ServerLink does not keep a new one from being saved.
+            Links["ServerLink"] = new ServerLinkSetting { Name = "ServerLink", ConnectionEncrypt = Config };
+            Properties.Settings.Default.Save();
             Ui.Run(() =>
             {
                 using (var dialog = new ServerLinkSetupDialog(GeneralProcess.Add, new ServerLinkSetting()))

@@ -39,6 +39,16 @@ namespace Storm.UI.Interfaces
                         ServerNameLabel = item.Name,
                         ServerLinkImage = Resources.img_recycle_bin,
                     };
+                    var line = new Label()
+                    {
+                        AutoSize = false,
+                        Size = new Size()
+                        {
+                            Height = 2,
+                        },
+                        Text = string.Empty,
+                        Dock = DockStyle.Top,
+                    };
                     link.Click += (btn, args) => {
                         if (item.Name == Settings.Default.USER_SERVER_LINK) {
                             DialogResult = DialogResult.Cancel;
@@ -55,6 +65,7 @@ namespace Storm.UI.Interfaces
                     else {
                         link.RemoveClick += (btn, args) => {
                             pnServerLink.Controls.Remove(link);
+                            pnServerLink.Controls.Remove(line);
                             var selectedItem = Settings.Default.SERVER_LINK_USER.ServerLinkSettings.Items.FirstOrDefault(x => x.Name == item.Name);
                             Settings.Default.SERVER_LINK_USER.ServerLinkSettings.Items.Remove(selectedItem);
                             Settings.Default.Save();
@@ -62,16 +73,6 @@ namespace Storm.UI.Interfaces
                             lblMsgServerLinkNotFound.Visible = !setting.Items.Any();
                         };
                     }
-                    var line = new Label()
-                    {
-                        AutoSize = false,
-                        Size = new Size()
-                        {
-                            Height = 2,
-                        },
-                        Text = string.Empty,
-                        Dock = DockStyle.Top,
-                    };
 
                     pnServerLink.Controls.Add(link);
                     pnServerLink.Controls.Add(line);
@@ -82,7 +83,7 @@ namespace Storm.UI.Interfaces
 
         private void BtnAdd_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            var dialog = new ServerLinkSetupDialog(GeneralProcess.Add, new ServerLinkSetting());
+            using var dialog = new ServerLinkSetupDialog(GeneralProcess.Add, new ServerLinkSetting());
             if (dialog.ShowDialog() == DialogResult.OK) {
                 Settings.Default.SERVER_LINK_USER = Settings.Default.SERVER_LINK_USER ?? new ServerLinkConfigurationSetting();
                 if (Settings.Default.SERVER_LINK_USER.ServerLinkSettings.Items.Count == 1) {

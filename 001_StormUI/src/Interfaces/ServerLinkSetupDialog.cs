@@ -56,6 +56,10 @@ namespace Storm.UI.Interfaces
                 ) {
                 return true;
             }
+            if (Model.ConnectionEncrypt == null) {
+                MsgBox.ShowError(new Exception(Storm.Domain.Resources.MsgUrlNotValide));
+                return true;
+            }
             return false;
         }
 
@@ -70,7 +74,7 @@ namespace Storm.UI.Interfaces
                 return;
             }
             Write();
-            var info = "ServerLink";
+            var info = Model.Name;
             Settings.Default.SERVER_LINK_USER = Settings.Default.SERVER_LINK_USER ?? new ServerLinkConfigurationSetting();
             var setting = Settings.Default.SERVER_LINK_USER.ServerLinkSettings;
             if (setting.Items.Any()) {
@@ -130,7 +134,8 @@ namespace Storm.UI.Interfaces
             }
             catch (Exception)
             {
-
+                // A config that can't be read leaves no link to save.
+                Model.ConnectionEncrypt = null;
             }
         }
 

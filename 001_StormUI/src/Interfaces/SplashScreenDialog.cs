@@ -51,13 +51,15 @@ namespace Storm.UI.Interfaces
         {
             bool isConnectedToServer = false;
             bool isUptodateVersion = false;
+            string message = string.Empty;
 
             try {
                 isUptodateVersion = await IsUptodateVersion();
                 isConnectedToServer = true;
             }
-            catch (Exception) {
+            catch (Exception e) {
                 isConnectedToServer = false;
+                message = e.Message;
                 Hide();
             }
 
@@ -65,7 +67,7 @@ namespace Storm.UI.Interfaces
                 UnableToFindVersionDialog.ShowSettingFn =  (lg) => {
                     new ServerLinkConfiguraitonDialog(GeneralProcess.Setting).ShowDialog();
                 };
-                new UnableToFindVersionDialog("").ShowDialog();
+                new UnableToFindVersionDialog(message).ShowDialog();
                 return false;
             }
 

@@ -58,6 +58,17 @@ namespace Storm.UI.Tests
             Assert.True(received.Wait(TimeSpan.FromSeconds(15)));
             Assert.Equal(3, model.Branch.Id);
             Assert.Equal(4, model.Details[0].TotalRequests);
+
+            // A new socket, as a new start of the tray makes, gets the updates of a topic listened to before.
+            var again = IO.Socket(Ui.StubUrl, options);
+            var joinedAgain = new ManualResetEventSlim();
+            var receivedAgain = new ManualResetEventSlim();
+            again.On("roomJoined", room => { if (room.ToString() == topic) joinedAgain.Set(); });
+            again.ListenTopic<RequestPrioritySocketModel>(topic, x => receivedAgain.Set());
+            Assert.True(joinedAgain.Wait(TimeSpan.FromSeconds(15)));
+            server.Emit("roomUpdate", topic, JObject.FromObject(new { Branch = new { Id = 3 } }));
+            Assert.True(receivedAgain.Wait(TimeSpan.FromSeconds(15)));
+            again.Close();
             tray.Close();
             server.Close();
         }

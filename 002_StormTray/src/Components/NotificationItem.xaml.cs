@@ -57,6 +57,8 @@ namespace Storm.Tray.Components
 
         private bool CloseByUserAction { get; set; }
 
+        private DispatcherTimer timer;
+
         private void InitEvent()
         {
             picClose.MouseLeftButtonDown += PicClose_MouseLeftButtonDown;
@@ -88,6 +90,9 @@ namespace Storm.Tray.Components
 
         private void AnimationClose()
         {
+            // A close before the display time is up stops the timer, so the fade and
+            // CloseCompleted come once.
+            timer?.Stop();
             var animation = new DoubleAnimation
             {
                 From = 1,
@@ -108,7 +113,7 @@ namespace Storm.Tray.Components
         {
             if (DisplayDuration > 0)
             {
-                DispatcherTimer timer = new DispatcherTimer();
+                timer = new DispatcherTimer();
                 timer.Interval = TimeSpan.FromSeconds(DisplayDuration);
                 timer.Tick += Timer_Tick;
                 timer.Start();

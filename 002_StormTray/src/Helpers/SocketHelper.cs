@@ -12,9 +12,13 @@ namespace Storm.Tray.Helpers
     public static class SocketHelper
     {
         /// <summary>
-        /// Room ids already joined; used to choose a rejoin over a fresh join and a second handler.
+        /// Room ids already joined; ExistsTopic looks in it.
         /// </summary>
         private static readonly ConcurrentBag<string> Rooms = new ConcurrentBag<string>();
+        /// <summary>
+        /// Each socket and topic that ListenTopic&lt;T&gt; has added a handler for.
+        /// </summary>
+        private static readonly ConcurrentDictionary<Tuple<Socket, string>, bool> Listened = new ConcurrentDictionary<Tuple<Socket, string>, bool>();
         public static void JoinRoom(this Socket socket, string roomId)
         {
             if (!string.IsNullOrEmpty(roomId))
@@ -28,8 +32,7 @@ namespace Storm.Tray.Helpers
                     LogHelper.LogException(ex, true);
                 }
 
-                // A room is recorded even when the emit throws, so a later listen on it only
-                // re-emits a rejoin.
+                // A room is recorded even when the emit throws.
                 if (Rooms?.ToList()?.Any(x => x == roomId) == false)
                 {
                     Rooms.Add(roomId.ToString());
@@ -71,9 +74,9 @@ namespace Storm.Tray.Helpers
 
         public static void ListenTopic<T>(this Socket socket, string topic, Action<T> fn)
         {
-            // A topic seen before only gets a rejoin, so the handler added the first time stays
-            // the only one.
-            if (ExistsTopic(topic))
+            // A topic this socket already listens to here only gets a rejoin, so the handler added
+            // the first time stays the only one.
+            if (!Listened.TryAdd(Tuple.Create(socket, topic), true))
             {
                 ReJoinRoom(socket, topic);
                 return;

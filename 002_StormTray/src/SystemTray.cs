@@ -114,9 +114,9 @@ namespace Storm.Tray
             }
         }
 
-        public void PushNotification(string title, string message, DateTime? notificatTime = null, Icon icon = null)
+        public void PushNotification(string title, string message, DateTime? notificationTime = null, Icon icon = null)
         {
-            var item = new NotificationItem(title, message, notificatTime);
+            var item = new NotificationItem(title, message, notificationTime);
             PushNotification(item);
         }
 
@@ -155,9 +155,9 @@ namespace Storm.Tray
             {
                 // The history holds a clone, since one WPF control cannot sit in two windows.
                 // DisplayDuration 0 keeps the clone from fading out.
-                var item2 = item.Clone();
-                item2.DisplayDuration = 0;
-                HistoryWindow.AddItem(item2);
+                var historyItem = item.Clone();
+                historyItem.DisplayDuration = 0;
+                HistoryWindow.AddItem(historyItem);
             });
         }
 

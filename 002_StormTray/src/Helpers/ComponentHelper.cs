@@ -30,7 +30,7 @@ namespace Storm.Tray.Helpers
             // from Windows 10.
             if (version.Major == 10 && version.Minor == 0)
             {
-                if (Environment.OSVersion.Version.Build >= 22000)
+                if (version.Build >= 22000)
                 {
                     return Domain.OSVersion.Window11;
                 }
@@ -80,12 +80,12 @@ namespace Storm.Tray.Helpers
             {
                 return string.Empty;
             }
-            var currentDate = DateTime.Now.Subtract(postDate);
+            var elapsed = DateTime.Now.Subtract(postDate);
             // Days, hours and minutes are totals: 1 hour 5 minutes gives minutes = 65 and hours =
             // 1.
-            double days = currentDate.Days;
-            double hours = currentDate.Hours + days * 24;
-            double minutes = currentDate.Minutes + hours * 60;
+            double days = elapsed.Days;
+            double hours = elapsed.Hours + days * 24;
+            double minutes = elapsed.Minutes + hours * 60;
             // Differences up to one whole minute, and also future dates, which give negative
             // totals, show JustNow.
             if (minutes <= 1)

@@ -68,10 +68,10 @@ namespace Storm.Tray.Helpers
         }
         private static string ReadFileText(string fileFullName)
         {
-            var fileInfo = Path.GetDirectoryName(fileFullName);
-            if (!Directory.Exists(fileInfo))
+            var directory = Path.GetDirectoryName(fileFullName);
+            if (!Directory.Exists(directory))
             {
-                Directory.CreateDirectory(fileInfo);
+                Directory.CreateDirectory(directory);
             }
             // OpenOrCreate creates an empty file the first time, so the load returns empty content
             // instead of failing.
@@ -85,10 +85,10 @@ namespace Storm.Tray.Helpers
         }
         private static bool WriteFileText(string fileFullName, string content)
         {
-            var fileInfo = Path.GetDirectoryName(fileFullName);
-            if (!Directory.Exists(fileInfo))
+            var directory = Path.GetDirectoryName(fileFullName);
+            if (!Directory.Exists(directory))
             {
-                Directory.CreateDirectory(fileInfo);
+                Directory.CreateDirectory(directory);
             }
             // FileMode.Create truncates the existing file, and the whole JSON is rewritten each
             // time. Exceptions propagate, so true only means the write completed.

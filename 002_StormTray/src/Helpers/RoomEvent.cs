@@ -14,7 +14,7 @@ namespace Storm.Tray.Helpers
 
         roomUpdate, // Request update data
         roomUpdateAny, // Request update data
-        roomUpdated,    // Update data with broadcast all app (can subcribe by Frontend)
+        roomUpdated,    // Update data with broadcast all app (can subscribe by Frontend)
 
         roomLeave,
         roomLeft

@@ -35,7 +35,7 @@ namespace Storm.Tray.Helpers
                 // A room is recorded even when the emit throws.
                 if (Rooms?.ToList()?.Any(x => x == roomId) == false)
                 {
-                    Rooms.Add(roomId.ToString());
+                    Rooms.Add(roomId);
                 }
             }
         }

@@ -36,7 +36,7 @@ namespace Storm.Tray.Interfaces
             var width = SystemParameters.WorkArea.Width;
             var height = SystemParameters.WorkArea.Height;
             this.Height = height;
-            this.Left = SystemParameters.WorkArea.Width - this.Width;
+            this.Left = width - this.Width;
             // The background starts pushed one window-width to the right, so the first
             // ShowAnimation slides it in from off-screen.
             pnlBackground.SetValue(MarginProperty, MarginBackgroundToRight());
@@ -144,10 +144,10 @@ namespace Storm.Tray.Interfaces
                 }
             }
         }
-        public void RemoveNotification(UIElement notifiation)
+        public void RemoveNotification(UIElement notification)
         {
-            Items.Remove(notifiation);
-            pnlNotification.Children.Remove(notifiation);
+            Items.Remove(notification);
+            pnlNotification.Children.Remove(notification);
             CalculateChildPosition();
             ShowOrHideCloseAll();
             RefreshTrayIcon();
@@ -178,11 +178,11 @@ namespace Storm.Tray.Interfaces
         }
         private void ShowOrHideCloseAll()
         {
-            bool HaveItem = Items.Count > 0;
+            bool haveItem = Items.Count > 0;
             DoubleAnimation heightAnimation = null;
             // The label is shown at height 0 and then grown to CloseAllHeight, so it expands
             // instead of popping in.
-            if (HaveItem && lblCloseAll.Visibility != Visibility.Visible)
+            if (haveItem && lblCloseAll.Visibility != Visibility.Visible)
             {
                 lblCloseAll.SetValue(HeightProperty, 0.0);
                 lblCloseAll.Visibility = Visibility.Visible;
@@ -193,7 +193,7 @@ namespace Storm.Tray.Interfaces
                     Duration = ComponentConsts.AnimationDuration
                 };
             }
-            else if (!HaveItem && lblCloseAll.Visibility == Visibility.Visible)
+            else if (!haveItem && lblCloseAll.Visibility == Visibility.Visible)
             {
                 heightAnimation = new DoubleAnimation()
                 {
@@ -221,15 +221,15 @@ namespace Storm.Tray.Interfaces
         {
             if (this.Notifications.Count == 0)
             {
-                SystemTray.Ins.UpdateTrayIcon(new TrayIcon?(TrayIcon.Running));
+                SystemTray.Ins.UpdateTrayIcon(TrayIcon.Running);
             }
             else if (this.Notifications.Count(x => !x.Read) > 0)
             {
-                SystemTray.Ins.UpdateTrayIcon(new TrayIcon?(TrayIcon.NotificationUnRead));
+                SystemTray.Ins.UpdateTrayIcon(TrayIcon.NotificationUnRead);
             }
             else
             {
-                SystemTray.Ins.UpdateTrayIcon(new TrayIcon?(TrayIcon.NotificationRead));
+                SystemTray.Ins.UpdateTrayIcon(TrayIcon.NotificationRead);
             }
         }
 

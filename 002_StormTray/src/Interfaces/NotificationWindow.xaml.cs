@@ -35,23 +35,23 @@ namespace Storm.Tray.Interfaces
             this.Left = width - this.Width - ComponentConsts.ScreenMargin;
             this.Top = height - this.Height - ComponentConsts.ScreenMargin;
         }
-        public void ShowNotification(NotificationItem notifiation)
+        public void ShowNotification(NotificationItem notification)
         {
-            Items.Add(notifiation);
+            Items.Add(notification);
             // The new item starts just below the panel's current bottom, so CalculateChildPosition
             // animates it upward into place.
-            notifiation.SetValue(MarginProperty, new Thickness(0, (double)pnlNotification.GetValue(ActualHeightProperty), 0, 0));
-            this.pnlNotification.Children.Add(notifiation);
+            notification.SetValue(MarginProperty, new Thickness(0, (double)pnlNotification.GetValue(ActualHeightProperty), 0, 0));
+            this.pnlNotification.Children.Add(notification);
             CalculateChildPosition();
-            notifiation.CloseCompleted += (s, e) =>
+            notification.CloseCompleted += (s, e) =>
             {
-                this.RemoveNotification(notifiation);
+                this.RemoveNotification(notification);
             };
         }
-        public void RemoveNotification(NotificationItem notifiation)
+        public void RemoveNotification(NotificationItem notification)
         {
-            Items.Remove(notifiation);
-            pnlNotification.Children.Remove(notifiation);
+            Items.Remove(notification);
+            pnlNotification.Children.Remove(notification);
             CalculateChildPosition();
             ValidateWindow();
         }
@@ -69,7 +69,7 @@ namespace Storm.Tray.Interfaces
         }
         private void CalculateChildPosition(bool animate = true)
         {
-            #region Calulate item height
+            #region Calculate item height
             double itemHeight = 0;
             foreach (UIElement child in pnlNotification.Children)
             {
@@ -90,7 +90,7 @@ namespace Storm.Tray.Interfaces
             #region Calc item position
             foreach (UIElement child in pnlNotification.Children)
             {
-                //Calulate margin
+                //Calculate margin
                 var marginNew = new Thickness(0, startPosition, 0, 0);
                 startPosition += ComponentHelper.GetHeight(child) + ComponentConsts.ChildSpacing;
 

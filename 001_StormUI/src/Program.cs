@@ -239,11 +239,11 @@ namespace Storm.UI
         {
 
             bool isValide = false;
-            bool isUptodateVerse = false;
+            bool isUptodateVersion = false;
 
             try
             {
-                isUptodateVerse = IsUptodateVersion().Result;
+                isUptodateVersion = IsUptodateVersion().Result;
                 isValide = true;
 
             }
@@ -275,7 +275,7 @@ namespace Storm.UI
 
 
             // True only when the server version was read and no update was declined.
-            if (isValide && !isUptodateVerse)
+            if (isValide && !isUptodateVersion)
             {
                 return false;
             }
@@ -284,28 +284,28 @@ namespace Storm.UI
         }
         private static async Task<bool> IsUptodateVersion()
         {
-            Storm.Domain.OutfaceModels.Version serverVeriosn = await TBaseAPILogic<Domain.Models.App, int, AppLogic>.Instance.GetServerVersionAsync();
+            Storm.Domain.OutfaceModels.Version serverVersionModel = await AppLogic.Instance.GetServerVersionAsync();
 
-            var serverVerion = serverVeriosn.AppVersion.ToVersion();
+            var serverVersion = serverVersionModel.AppVersion.ToVersion();
             var version = ShareAPI.Instance.AppVersion;
-            if (serverVerion == null)
+            if (serverVersion == null)
             {
                 throw new Exception(ErrResx.MsgUnableToFindServerVersion);
             }
 
-            if (serverVerion < version)
+            if (serverVersion < version)
             {
                 if (MsgBox.ShowQuestion(string.Format(Component.Properties.Resources.MsgServerVersionNotEqualClientVersion,
                     " v" + ShareAPI.Instance.AppVersion.ToString(),
-                    " v" + serverVerion.ToString()), "", false)
+                    " v" + serverVersion.ToString()), "", false)
                   == DialogResult.Yes)
                 {
                     //Copy Userconfig
-                    CopyUserConfig(serverVeriosn);
+                    CopyUserConfig(serverVersionModel);
 
                     try
                     {
-                        string arg = QuoteArgument(serverVeriosn.AppVersion) + " " + QuoteArgument(serverVeriosn.Url);
+                        string arg = QuoteArgument(serverVersionModel.AppVersion) + " " + QuoteArgument(serverVersionModel.Url);
                         Process.Start(Path.Combine(Application.StartupPath, @"Updater.exe"), arg);
 
                         // Ends the process so the updater can replace the running files.
@@ -324,23 +324,23 @@ namespace Storm.UI
                 return true;
             }
             else
-            if (serverVerion.Major == version.Major && serverVerion.Minor == version.Minor)
+            if (serverVersion.Major == version.Major && serverVersion.Minor == version.Minor)
             {
                 return true;
             }
             else
-            if (serverVerion > version)
+            if (serverVersion > version)
             {
                 if (MsgBox.ShowQuestion(string.Format(ErrResx.MsgClientVersionNotEqualServerVersion,
                     " v" + ShareAPI.Instance.AppVersion.ToString(),
-                    " v" + serverVerion.ToString()), "", false)
+                    " v" + serverVersion.ToString()), "", false)
                   == DialogResult.Yes)
                 {
                     //Copy Userconfig
-                    CopyUserConfig(serverVeriosn);
+                    CopyUserConfig(serverVersionModel);
                     try
                     {
-                        string arg = QuoteArgument(serverVeriosn.AppVersion) + " " + QuoteArgument(serverVeriosn.Url);
+                        string arg = QuoteArgument(serverVersionModel.AppVersion) + " " + QuoteArgument(serverVersionModel.Url);
                         Process.Start(Path.Combine(Application.StartupPath, @"Updater.exe"), arg);
 
                         Environment.Exit(0);

@@ -74,7 +74,6 @@ namespace Storm.UI.Interfaces
                 return;
             }
             Write();
-            var info = Model.Name;
             Settings.Default.SERVER_LINK_USER = Settings.Default.SERVER_LINK_USER ?? new ServerLinkConfigurationSetting();
             var setting = Settings.Default.SERVER_LINK_USER.ServerLinkSettings;
             if (setting.Items.Any()) {
@@ -83,8 +82,8 @@ namespace Storm.UI.Interfaces
                     return;
                 }
             }
-            if (setting[info] == null) {
-                Settings.Default.SERVER_LINK_USER.ServerLinkSettings[info] = new ServerLinkSetting()
+            if (setting[Model.Name] == null) {
+                Settings.Default.SERVER_LINK_USER.ServerLinkSettings[Model.Name] = new ServerLinkSetting()
                 {
                     Name = Model.Name,
                     ConnectionEncrypt = Model.ConnectionEncrypt,

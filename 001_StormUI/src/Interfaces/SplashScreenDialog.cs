@@ -96,7 +96,7 @@ namespace Storm.UI.Interfaces
                 if (MsgBox.ShowQuestion(string.Format(Storm.Domain.ErrResx.MsgClientVersionNotEqualServerVersion, " v" + ShareAPI.Instance.AppVersion.ToString(), " v" + serverVersion.ToString()), "", false) == DialogResult.Yes) {
                     try {
                         var argument = newVersion.AppVersion + " " + newVersion.Url;
-                        var updateProcess = Process.Start(Path.Combine(Application.StartupPath, "Updater.exe"), argument);
+                        Process.Start(Path.Combine(Application.StartupPath, "Updater.exe"), argument);
                         Environment.Exit(0);
                     }
                     catch (Exception e) {
